@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-//Idoorsプロジェクトへ参照設定し、配置したdllのnamespaceを指定
-using Interop.iDoorsRmtObj;
 
 namespace IdoorsManage
 {
@@ -34,17 +32,17 @@ namespace IdoorsManage
             switch (status)
             {
                 //正常に成功
-                case ResponseStatus.STATUS_R_OK: message = "正常に処理が完了しました。"; break;
+                case ResponseStatus.NoIssue: message = "正常に処理が完了しました。"; break;
                 //管理サーバーの処理結果配列に情報がない場合
-                case ResponseStatus.STATUS_R_NO_RESPONCE: message = "管理サーバーの処理結果配列に情報がありません。"; break;
+                case ResponseStatus.NoLength: message = "管理サーバーの処理結果配列に情報がありません。"; break;
                 //管理サーバーの処理結果にObjectがnull
-                case ResponseStatus.STATUS_R_NULL: message = "ObjectNull"; break;
+                case ResponseStatus.ObjectIsNull: message = "ObjectNull"; break;
                 //管理サーバーでSystemExceptionが発生
-                case ResponseStatus.STATUS_R_ERROR: message = "管理サーバーでエラーが発生しました。"; break;
+                case ResponseStatus.ServerError: message = "管理サーバーでエラーが発生しました。"; break;
                 //管理サーバーでSQLExceptionが発生
-                case ResponseStatus.STATUS_R_SQLERROR: message = "管理サーバーでSQLエラーが発生しました。"; break;
+                case ResponseStatus.SqlError: message = "管理サーバーでSQLエラーが発生しました。"; break;
                 //ターミナルが存在しない場合
-                case ResponseStatus.STATUS_R_TM_NOT_FOUND: message = "ターミナルが見つかりませんでした。"; break;
+                case ResponseStatus.TerminalNotFound: message = "ターミナルが見つかりませんでした。"; break;
             }
             return message;
         }

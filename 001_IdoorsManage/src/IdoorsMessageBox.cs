@@ -3,10 +3,6 @@ using System.Windows.Forms;
 namespace IdoorsManage
 {
     /// <summary>
-    /// メッセージボックスで表示する種類
-    /// </summary>
-    public enum IdoorsMessageBoxType { OK, Confirm, Error, Warning, Question };
-    /// <summary>
     /// メッセージボックスのクラス
     /// </summary>
     public static class IdoorsMessageBox

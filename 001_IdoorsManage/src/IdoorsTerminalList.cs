@@ -37,13 +37,13 @@ namespace IdoorsManage
 			{
                 switch ((ResponseStatus)result[0])
                 {
-                    case ResponseStatus.Ok:
+                    case ResponseStatus.NoIssue:
                         break;
                     case ResponseStatus.NoData:
                         break;
                     case ResponseStatus.NoServer:
                         return IdoorsTerminalListResponse.GettingError;
-                    case ResponseStatus.UnknownError:
+                    case ResponseStatus.ServerError:
                         return IdoorsTerminalListResponse.GettingError;
                     case ResponseStatus.ConnectError:
                         return IdoorsTerminalListResponse.GettingError;

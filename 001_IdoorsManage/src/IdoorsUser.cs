@@ -345,7 +345,7 @@ namespace IdoorsManage
                         case ResponseStatus.ConnectError://サーバ接続不可
                             addLogStrings("管理サーバーへの登録中にサーバーエラーが発生しました。");
                             throw new Exception("管理サーバーへの登録中にサーバーエラーが発生しました。");
-                        case ResponseStatus.UnknownError://サーバ側での何らかのエラー
+                        case ResponseStatus.ServerError://サーバ側での何らかのエラー
                             addLogStrings("管理サーバーへの登録中にエラーが発生しました。");
                             throw new Exception("管理サーバーへの登録中にエラーが発生しました。");
                     }

@@ -32,7 +32,7 @@ namespace IdoorsManage
             {
                 ResponseStatus status = (ResponseStatus)data[0];
                 switch (status) {
-                    case ResponseStatus.NoError:
+                    case ResponseStatus.NoIssue:
                     case ResponseStatus.NoData:
                         break;
                     default:

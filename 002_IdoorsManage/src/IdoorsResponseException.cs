@@ -50,7 +50,22 @@ namespace IdoorsManage
         /// <summary>
         /// 設備維護中
         /// </summary>
-        Maintenance = 8
+        Maintenance = 8,
+
+        /// <summary>
+        /// 沒有資料
+        /// </summary>
+        NoData = 9,
+
+        /// <summary>
+        /// 伺服器不存在
+        /// </summary>
+        NoServer = 10,
+
+        /// <summary>
+        /// 連線失敗
+        /// </summary>
+        ConnectError = 11
 
     }
 
