@@ -94,6 +94,11 @@ namespace IdoorsManage
             SetData(obj, IdoorsUserColumn.NameKana);
             SetData(obj, IdoorsUserColumn.EnableIOManage);
             SetData(obj, IdoorsUserColumn.RegTerminals);
+            SetData(obj, IdoorsUserColumn.Tel);
+            SetData(obj, IdoorsUserColumn.Mail1);
+            SetData(obj, IdoorsUserColumn.Mail2);
+            SetData(obj, IdoorsUserColumn.Message);
+            SetData(obj, IdoorsUserColumn.OpenContact);
             return IdoorsUserResponse.OK;
         }
 
