@@ -70,8 +70,9 @@ namespace IdoorsManage.Tests
                         Button button = control as Button;
                         if (button != null)
                         {
-                            seen.Add(button.Text.Replace("&", ""));
-                            if (button.Text.Replace("&", "") == click) clicked = button;
+                            string text = button.Text.Replace("&", "");
+                            seen.Add(text);
+                            if (text == click) clicked = button;
                         }
                     }
                     if (clicked != null) clicked.PerformClick(); else form.Close();
