@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Remoting;
 using IdoorsManage;
 using IdoorsServer;
 using Xunit;
@@ -29,6 +30,17 @@ namespace IdoorsManage.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+
+        /// <summary>
+        /// 同じチャネルに別のサービス名で、指定した応答を返すリモートオブジェクトを公開します
+        /// </summary>
+        private static IdoorsServerObject Serve(string service, SendRequestEventHandler handler)
+        {
+            IdoorsRemotingObject remotingObject = new IdoorsRemotingObject();
+            remotingObject.SendRequest += handler;
+            RemotingServices.Marshal(remotingObject, service);
+            return new IdoorsServerObject("127.0.0.1", server.Port, service);
         }
 
         private static IdoorsUser NewUser(int userId, string cardNo, string terminals)
@@ -64,6 +76,12 @@ namespace IdoorsManage.Tests
             Assert.Equal("T002", table.Rows[1][1]);
             Assert.Equal(2, terminals.getTerminalNo("T002"));
             Assert.Equal(IdoorsTerminalListResponse.SerialNoNotFound, terminals.getTerminalNo("T009"));
+
+            IdoorsTerminalList none = new IdoorsTerminalList(Serve("NoTerminals", (s, e) => new object[] { ResponseStatus.NoData }));
+            Assert.Empty(((DataTable)none.get()).Rows);
+            Assert.Equal(IdoorsTerminalListResponse.SerialNoNotFound, none.getTerminalNo("T001"));
+            IdoorsServerObject failing = Serve("SqlError", (s, e) => new object[] { ResponseStatus.SqlError });
+            Assert.Equal(IdoorsTerminalListResponse.GettingError, new IdoorsTerminalList(failing).get());
         }
 
         [Fact]
@@ -106,6 +124,22 @@ namespace IdoorsManage.Tests
             Assert.Equal("T002", stored.get(IdoorsUserColumn.RegTerminals));
             Assert.Equal(0, CopiesOnTerminal(1, 202));
             Assert.Equal(1, CopiesOnTerminal(2, 202));
+
+            IdoorsUser kept = new IdoorsUser(202, Serve("DeleteFails", (s, e) =>
+                e.Command == "DeleteUser" && e.TerminalID == 2 ? new object[] { true, "1" } : standIn.SendRequest(s, e)));
+            kept.set(IdoorsUserColumn.UserID, 202);
+            kept.set(IdoorsUserColumn.Name, "Tanaka Taro");
+            kept.set(IdoorsUserColumn.CardNo, "0000000000000202");
+            kept.set(IdoorsUserColumn.uPassword, string.Empty);
+            kept.set(IdoorsUserColumn.RegTerminals, "T001");
+            Assert.Equal(IdoorsUserResponse.OK, kept.update());
+            Assert.Equal(IdoorsClientObjectResponse.PartError, kept.Response);
+            Assert.Equal("T001,T002", Stored(202).get(IdoorsUserColumn.RegTerminals));
+
+            changed.set(IdoorsUserColumn.RegTerminals, string.Empty);
+            Assert.Equal(IdoorsUserResponse.OK, changed.update());
+            Assert.Equal(string.Empty, Stored(202).get(IdoorsUserColumn.RegTerminals));
+            Assert.Equal(0, CopiesOnTerminal(1, 202) + CopiesOnTerminal(2, 202));
         }
 
         [Fact]
@@ -126,6 +160,8 @@ namespace IdoorsManage.Tests
             Assert.Equal(IdoorsUserResponse.OK, user.CheckCardNo("0000000087654321"));
             Assert.Equal(IdoorsUserResponse.OK, user.register());
             Assert.Equal(IdoorsUserResponse.CardNoDuplicate, new IdoorsUser(server).CheckCardNo("0000000087654321"));
+            IdoorsServerObject noUsers = Serve("NoUsers", (s, e) => new object[] { ResponseStatus.NoData });
+            Assert.Equal(IdoorsUserResponse.OK, new IdoorsUser(noUsers).CheckCardNo("0000000087654321"));
         }
 
         [Fact]

@@ -46,8 +46,12 @@ namespace IdoorsManage
                     case ResponseStatus.ServerError:
                         return IdoorsTerminalListResponse.GettingError;
                     case ResponseStatus.ConnectError:
+                    default:
                         return IdoorsTerminalListResponse.GettingError;
 				}
+                // データなし
+                DataTable = new DataTable();
+                return this.DataTable;
 			}
             DataTable = (DataTable)result[0];
 			return this.DataTable;

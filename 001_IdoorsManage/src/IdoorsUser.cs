@@ -363,8 +363,8 @@ namespace IdoorsManage
                 throw ex;
             }
 
-            // 登録するターミナルの設定がない時はここで終了
-            if (newRegTerm == string.Empty)
+            // 登録するターミナルも削除するターミナルもない時はここで終了
+            if (newRegTerm == string.Empty && oldRegTerm == string.Empty)
             {
                 return IdoorsUserResponse.OK;
             }
@@ -469,7 +469,7 @@ namespace IdoorsManage
                             //過去の局壱も残す
                             if (update && oldRegTerm.Contains(serialno))
                             {
-                                regTerminals = regTerminals + serialno + ",";
+                                regTerminals = regTerminals == string.Empty ? serialno : regTerminals + "," + serialno;
                             }
                         }
                     }
@@ -480,7 +480,7 @@ namespace IdoorsManage
                         //過去の局壱も残す
                         if (update && oldRegTerm.Contains(serialno))
                         {
-                            regTerminals = regTerminals + serialno + ",";
+                            regTerminals = regTerminals == string.Empty ? serialno : regTerminals + "," + serialno;
                         }
                     }
                 }

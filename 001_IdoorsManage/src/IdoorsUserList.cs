@@ -38,6 +38,9 @@ namespace IdoorsManage
                     default:
                         return IdoorsUserListResponse.GettingError;
                 }
+                //データなし
+                DataTable = new DataTable();
+                return DataTable;
             }
 
             //取得したユーザーIDリストをデータテーブルに展開して返す
