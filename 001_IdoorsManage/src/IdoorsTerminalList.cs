@@ -104,9 +104,9 @@ namespace IdoorsManage
             foreach (DataRow dr in dt.Rows)
             {
                 string tnum = dr[0].ToString();
-                string tnumbernum = dr[1].ToString();
+                string tserial = dr[1].ToString();
 
-                if (serialNo == tnumbernum)
+                if (serialNo == tserial)
                 {
 						return int.Parse( tnum );
                 }

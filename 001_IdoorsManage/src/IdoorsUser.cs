@@ -371,17 +371,17 @@ namespace IdoorsManage
 
             string[] newArrlist = newRegTerm.Split( ',' );
             string regTerminals = string.Empty;
-            IdoorsTerminalList teraco = null;
+            IdoorsTerminalList terminalList = null;
 
             if ( newArrlist.Length > 0 )
             {
-                teraco = new IdoorsTerminalList( server );
+                terminalList = new IdoorsTerminalList( server );
             }
             
             // 新規に登録したターミナルに追加
             foreach (string serialno in newArrlist)
             {
-                object chk_termno = teraco.getTerminalNo(serialno);
+                object chk_termno = terminalList.getTerminalNo(serialno);
                 if (chk_termno.GetType() == typeof(IdoorsTerminalListResponse))
                 {
                     addLogStrings(IdoorsTerminalList.ResponseMessage((IdoorsTerminalListResponse)chk_termno));
@@ -390,20 +390,20 @@ namespace IdoorsManage
 
                 try
                 {
-                    object[] test1 = server.RegUserData((int)chk_termno, regObj);
-                    if (test1[0].GetType() != typeof(ResponseStatus) && test1[1].ToString() == "0")
+                    object[] result = server.RegUserData((int)chk_termno, regObj);
+                    if (result[0].GetType() != typeof(ResponseStatus) && result[1].ToString() == "0")
                     {// 成功
                         regTerminals = regTerminals + serialno + ",";
                     }
                     else
                     {
-                        if (test1[0].GetType() == typeof(ResponseStatus))
+                        if (result[0].GetType() == typeof(ResponseStatus))
                         {
-                            addLogStrings(IdoorsClientUtility.IdoorsGetMessage((ResponseStatus)test1[0]));
+                            addLogStrings(IdoorsClientUtility.IdoorsGetMessage((ResponseStatus)result[0]));
                         }
                         addLogStrings("ターミナル " + chk_termno + " に登録失敗しました。");
                         this.Response = IdoorsClientObjectResponse.PartError;
-                        //過去の局壱も残す
+                        //過去の登録も残す
                         if (update && oldRegTerm.Contains(serialno))
                         {
                             regTerminals = regTerminals + serialno + ",";
@@ -414,7 +414,7 @@ namespace IdoorsManage
                 {
                     addLogStrings("ターミナル " + chk_termno + " への登録中に例外が発生しました。");
                     this.Response = IdoorsClientObjectResponse.PartError;
-                    //過去の局壱も残す
+                    //過去の登録も残す
                     if (update && oldRegTerm.Contains(serialno))
                     {
                         regTerminals = regTerminals + serialno + ",";
@@ -433,21 +433,21 @@ namespace IdoorsManage
 
                 foreach ( string serialno in oldArrlist )
                 {
-                    bool af = false;
+                    bool found = false;
                     foreach ( string serialno2 in reglist )
                     {
                         if ( serialno == serialno2 )
                         {
-                            af = true;
+                            found = true;
                            break;
                         }
                     }
-                    if ( af )
+                    if ( found )
                         continue;
 
                     try
                     {
-                        checkobj = teraco.getTerminalNo(serialno);
+                        checkobj = terminalList.getTerminalNo(serialno);
                         if (checkobj.GetType() == typeof(IdoorsTerminalListResponse))
                         {
                             addLogStrings(IdoorsTerminalList.ResponseMessage((IdoorsTerminalListResponse)checkobj));
@@ -455,10 +455,10 @@ namespace IdoorsManage
                             continue;
                         }
 
-                        object[] test1 = server.DeleteUser((int)checkobj, new object[] { userId });
+                        object[] result = server.DeleteUser((int)checkobj, new object[] { userId });
 
 
-                        if (test1[0].GetType() != typeof(ResponseStatus) && test1[1].ToString() == "0")
+                        if (result[0].GetType() != typeof(ResponseStatus) && result[1].ToString() == "0")
                         {// 成功
                             addLogStrings("ターミナル " + checkobj + " からユーザーを削除しました。");
                         }
@@ -466,7 +466,7 @@ namespace IdoorsManage
                         {
                             addLogStrings("ターミナル " + checkobj + " のユーザー削除に失敗しました。");
                             this.Response = IdoorsClientObjectResponse.PartError;
-                            //過去の局壱も残す
+                            //過去の登録も残す
                             if (update && oldRegTerm.Contains(serialno))
                             {
                                 regTerminals = regTerminals == string.Empty ? serialno : regTerminals + "," + serialno;
@@ -477,7 +477,7 @@ namespace IdoorsManage
                     {
                         addLogStrings("ターミナル " + serialno + " のユーザー削除中に例外が発生しました。");
                         this.Response = IdoorsClientObjectResponse.PartError;
-                        //過去の局壱も残す
+                        //過去の登録も残す
                         if (update && oldRegTerm.Contains(serialno))
                         {
                             regTerminals = regTerminals == string.Empty ? serialno : regTerminals + "," + serialno;
@@ -547,18 +547,18 @@ namespace IdoorsManage
             if (delRegTerm != string.Empty)
             {
                 string[] arrlist = delRegTerm.Split(',');
-                IdoorsTerminalList teraco = null;
+                IdoorsTerminalList terminalList = null;
 
                 if ( arrlist.Length > 0 )
                 {
-                    teraco = new IdoorsTerminalList( server );
+                    terminalList = new IdoorsTerminalList( server );
                 }
 
                 foreach (string serialno in arrlist)
                 {
                     try
                     {
-                        object termId = teraco.getTerminalNo(serialno);
+                        object termId = terminalList.getTerminalNo(serialno);
                         if (termId.GetType() == typeof(IdoorsTerminalListResponse))
                         {
                             this.addLogStrings(IdoorsTerminalList.ResponseMessage((IdoorsTerminalListResponse)termId));
