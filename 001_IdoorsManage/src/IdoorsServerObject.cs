@@ -35,10 +35,7 @@ namespace IdoorsManage
         private IdoorsRemotingObject IdoorsRmtObj
         {
             get {
-                IdoorsRemotingObject roc =
-                    (IdoorsRemotingObject)Activator.GetObject(typeof(IdoorsManage.IdoorsRemotingObject), Url);
-                
-                return roc;
+                return (IdoorsRemotingObject)Activator.GetObject(typeof(IdoorsRemotingObject), Url);
             }
         }
 
@@ -126,7 +123,7 @@ namespace IdoorsManage
         }
         public object[] InsertSystemStatusLog(int userid, byte status, string computername, string ipaddress, long keytouchcount, DateTime datetime)
         {
-            return this.IdoorsRmtObj.Request(0, "InsertUserWinStatusLog", new object[] {userid, status, computername, ipaddress, datetime, keytouchcount});
+            return this.IdoorsRmtObj.Request(terminalId, "InsertUserWinStatusLog", new object[] {userid, status, computername, ipaddress, datetime, keytouchcount});
         }
                 
         /// <summary>

@@ -341,7 +341,7 @@ namespace IdoorsManage
             try
             {
                 object[] excuteobj = (object[])(regObj.Clone());
-                excuteobj[19] = string.Empty;
+                excuteobj[(int)IdoorsUserColumn.RegTerminals] = string.Empty;
                 object[] result = server.RegIdoorsUser(excuteobj);
                 if (result[0].GetType() == typeof(ResponseStatus))
                 {
@@ -494,7 +494,7 @@ namespace IdoorsManage
                 {
                     regTerminals = regTerminals.Substring(0, regTerminals.Length - 1);
                 }
-                excuteobj[19] = regTerminals;
+                excuteobj[(int)IdoorsUserColumn.RegTerminals] = regTerminals;
                 object[] result = server.RegIdoorsUser(excuteobj);
                 if (result[0].GetType() == typeof(ResponseStatus))
                 {
