@@ -43,9 +43,9 @@ namespace IdoorsManage.Tests
             return new IdoorsServerObject("127.0.0.1", server.Port, service);
         }
 
-        private static IdoorsUser NewUser(int userId, string cardNo, string terminals)
+        private static IdoorsUser NewUser(int userId, string cardNo, string terminals, IdoorsServerObject through = null)
         {
-            IdoorsUser user = new IdoorsUser(userId, server);
+            IdoorsUser user = new IdoorsUser(userId, through ?? server);
             user.set(IdoorsUserColumn.UserID, userId);
             user.set(IdoorsUserColumn.Name, "Tanaka");
             user.set(IdoorsUserColumn.CardNo, cardNo);
@@ -125,13 +125,8 @@ namespace IdoorsManage.Tests
             Assert.Equal(0, CopiesOnTerminal(1, 202));
             Assert.Equal(1, CopiesOnTerminal(2, 202));
 
-            IdoorsUser kept = new IdoorsUser(202, Serve("DeleteFails", (s, e) =>
+            IdoorsUser kept = NewUser(202, "0000000000000202", "T001", Serve("DeleteFails", (s, e) =>
                 e.Command == "DeleteUser" && e.TerminalID == 2 ? new object[] { true, "1" } : standIn.SendRequest(s, e)));
-            kept.set(IdoorsUserColumn.UserID, 202);
-            kept.set(IdoorsUserColumn.Name, "Tanaka Taro");
-            kept.set(IdoorsUserColumn.CardNo, "0000000000000202");
-            kept.set(IdoorsUserColumn.uPassword, string.Empty);
-            kept.set(IdoorsUserColumn.RegTerminals, "T001");
             Assert.Equal(IdoorsUserResponse.OK, kept.update());
             Assert.Equal(IdoorsClientObjectResponse.PartError, kept.Response);
             Assert.Equal("T001,T002", Stored(202).get(IdoorsUserColumn.RegTerminals));
